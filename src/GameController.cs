@@ -265,6 +265,14 @@ public partial class GameController : MonoBehaviour
     PlayerPrefs.SetInt("speeduoGoldNum", speeduoGoldNum);
   }
 
+  // Saves the gold and shows it on the start, scoring and shop screens.
+  internal void TidyGold()
+  {
+    PlayerPrefs.SetInt("goldNum", goldNum);
+    UIController.instance.goldNumUI.text = goldNum.ToString();
+    UIController.instance.shiogoldNumUI.text = goldNum.ToString();
+  }
+
   public void LastGame()
   {
     // The static road lists outlive the scene, so they are emptied before reloading.
