@@ -206,7 +206,6 @@ namespace UnityEngine
 
 		public static void Step()
 		{
-			Simulate();
 			for (int i = 0; i < live.Count; i++)
 			{
 				if (live[i] is MonoBehaviour behaviour && !behaviour.started && Runs(behaviour))
@@ -215,6 +214,7 @@ namespace UnityEngine
 					Send(behaviour, "Start");
 				}
 			}
+			Simulate();
 			SendAll("Update");
 			int count = routines.Count;
 			for (int i = 0; i < count; i++)
