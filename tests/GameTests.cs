@@ -39,6 +39,12 @@ public class GameTests
 		}
 	}
 
+	static Transform TileUnderCar()
+	{
+		Vector3 at = car.transform.position;
+		return Way.waylist.FirstOrDefault(t => Math.Abs(t.position.x - at.x) <= 0.5f && Math.Abs(t.position.z - at.z) <= 0.5f);
+	}
+
 	// Runs frames until done; when steering, taps at the centre of each tile where the road bends.
 	static void Drive(Func<bool> done, bool steer = true)
 	{
@@ -46,7 +52,7 @@ public class GameTests
 		{
 			Assert.True(i < 3000, "gave up waiting");
 			Vector3 at = car.transform.position;
-			Transform tile = Way.waylist.FirstOrDefault(t => Math.Abs(t.position.x - at.x) <= 0.5f && Math.Abs(t.position.z - at.z) <= 0.5f);
+			Transform tile = TileUnderCar();
 			if (steer && Way.waylist[Way.waylist.IndexOf(tile) + 1].position - tile.position != car.movedir && at.z >= tile.position.z && at.x <= tile.position.x)
 			{
 				Engine.Tap();
@@ -127,6 +133,7 @@ public class GameTests
 		Engine.Tap();
 		Drive(() => Way.dswaylist.Contains(first));
 		Assert.Equal(second, Way.waylist[0]);
+		Assert.Same(Way.waylist[1], TileUnderCar());
 		Assert.Equal(20, Way.waylist.Count);
 		Assert.Equal(new Vector3(second.position.x, 1, second.position.z), game.restartpos);
 		Frames(90);
