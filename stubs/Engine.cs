@@ -195,7 +195,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void BuildScene(Action build)
 		{
-			live.Where(c => c.transform.parent == null && !c.gameObject.kept).ToList().ForEach(c => Object.Destroy(c.gameObject));
+			live.Select(c => c.gameObject).Distinct().Where(o => o.transform.parent == null && !o.kept).ToList().ForEach(Object.Destroy);
 			scene = build;
 			building = new List<Component>();
 			build();
