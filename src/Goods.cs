@@ -160,6 +160,7 @@ public class Goods : MonoBehaviour
 				GameController.instance.goldNum -= myPrice;
 				GameController.instance.TidyGold();
 				canUse = true;
+				GameController.instance.carNum++;
 				isInUse = true;
 			}
 		}
