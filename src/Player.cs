@@ -11,19 +11,19 @@ public class Player : MonoBehaviour
 	public ParticleSystem pixNitrogen;
 	public ParticleSystem nitrogenMat;
 	
-	 Vector3 _moverdir = Vector3.forward;
+	 Vector3 _movedir = Vector3.forward;
 	/// <summary>
 	/// Only a real change plays the turn sound, adds one point and starts the turn animation.
 	/// Assigning the current direction does nothing.
 	/// </summary>
 	internal Vector3 movedir {
 
-		get {return _moverdir; }
+		get {return _movedir; }
 		set {
-			if(value!= _moverdir)
+			if(value!= _movedir)
 			{
 				SourceController.instance.audiosource.PlayOneShot(SourceController.instance.changeDir);
-				if(value!= _moverdir)
+				if(value!= _movedir)
 				{
 					GameController.instance.score ++;
 					if(value ==  Vector3.forward)
@@ -35,7 +35,7 @@ public class Player : MonoBehaviour
 						StartCoroutine(IEWheel( new Vector3(0,90,0)));
 					}
 				}
-				_moverdir = value; 
+				_movedir = value; 
 			}
 		}
 	}
@@ -167,13 +167,13 @@ public class Player : MonoBehaviour
 
 	void CreatePlayer()
 	{
-		GameObject modle = Instantiate(ResManager.player[GameController.playerNum]);
-		modle.transform.parent = transform;
-		modle.transform.localPosition = Vector3.zero;
-		modle.transform.localEulerAngles = Vector3.zero;
-		modle.transform.localScale = Vector3.one * 0.1f;
+		GameObject model = Instantiate(ResManager.player[GameController.playerNum]);
+		model.transform.parent = transform;
+		model.transform.localPosition = Vector3.zero;
+		model.transform.localEulerAngles = Vector3.zero;
+		model.transform.localScale = Vector3.one * 0.1f;
 		
-		modle.transform.name = "Car";
+		model.transform.name = "Car";
 		
 		// Starts at yaw 180, the same yaw IEWheel uses for forward.
 		transform.eulerAngles = new Vector3(0,180,0);
