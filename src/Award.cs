@@ -66,7 +66,7 @@ public class Award : MonoBehaviour
           GameController.instance.goldNum++;
           if (Player.instance.speedUpTime > 0)
           {
-            GameController.instance.speeduoGoldNum++;
+            GameController.instance.speedUpGoldNum++;
           }
           Score.CreateScore(transform.position);
           SourceController.instance.audiosource.PlayOneShot(SourceController.instance.getGold);

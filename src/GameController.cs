@@ -51,14 +51,14 @@ public partial class GameController : MonoBehaviour
   internal int played;
   internal int goldNum;
   internal int gasoline;
-  internal int speeduoGoldNum;
+  internal int speedUpGoldNum;
   internal int carNum;
   internal bool isaccount;
   internal static int playerNum;
   public Light worldlight;
   public Material wayMaterial;
   GameInterface gi;
-  bool yetrestart;
+  bool hasRestarted;
   internal Vector3 restartpos = Vector3.zero;
   static int ADSNum = 2;
   internal int speedupindex = 25;
@@ -86,7 +86,7 @@ public partial class GameController : MonoBehaviour
     played = PlayerPrefs.GetInt("played");
     goldNum = PlayerPrefs.GetInt("goldNum");
     gasoline = PlayerPrefs.GetInt("gasoline");
-    speeduoGoldNum = PlayerPrefs.GetInt("speeduoGoldNum");
+    speedUpGoldNum = PlayerPrefs.GetInt("speeduoGoldNum");
   }
 
   // Update is called once per frame
@@ -178,7 +178,7 @@ public partial class GameController : MonoBehaviour
   {
     // A revive is offered at most once per run, only when an ad is ready and a restart point is
     // set. restartpos.x of 0 counts as unset.
-    if (AdsManager.HasRewardAds() && !yetrestart && restartpos.x != 0)
+    if (AdsManager.HasRewardAds() && !hasRestarted && restartpos.x != 0)
     {
       UIController.instance.restartWindows.gameObject.SetActive(true);
     }
@@ -206,7 +206,7 @@ public partial class GameController : MonoBehaviour
   {
     isStartGame = false;
     isGameOver = false;
-    yetrestart = true;
+    hasRestarted = true;
     Player.instance.GetComponent<BoxCollider>().enabled = true;
     Player.instance.GetComponent<Rigidbody>().velocity = Vector3.zero;
     // Faces the car along the first road segment: forward gets yaw 180, any other direction 90.
@@ -262,7 +262,7 @@ public partial class GameController : MonoBehaviour
     {
       PlayerPrefs.SetInt("gasoline", gasoline);
     }
-    PlayerPrefs.SetInt("speeduoGoldNum", speeduoGoldNum);
+    PlayerPrefs.SetInt("speeduoGoldNum", speedUpGoldNum);
   }
 
   // Saves the gold and shows it on the start, scoring and shop screens.

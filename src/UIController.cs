@@ -126,7 +126,7 @@ public class UIController : MonoBehaviour, IPointerDownHandler
 	
 	public void Achievement()
 	{
-		GameManager.ShowAchievementsRequested( GameController.instance.maxscore, GameController.instance.played,GameController.instance.gasoline,GameController.instance.speeduoGoldNum,GameController.instance.carNum );
+		GameManager.ShowAchievementsRequested( GameController.instance.maxscore, GameController.instance.played,GameController.instance.gasoline,GameController.instance.speedUpGoldNum,GameController.instance.carNum );
 	}
 	
 	public void OpenShop()
