@@ -48,9 +48,9 @@ public class UIController : MonoBehaviour, IPointerDownHandler
 		adspos = ADSButton.GetChild(0).transform.position;
 	}
 	
-	float i;
+	float waitTime;
 	Vector3 adspos;
-	bool b = true;
+	bool isWaiting = true;
 	void Update()
 	{
 		// The ad button spins 1 degree per frame. Its child's rotation and position are reset
@@ -63,17 +63,17 @@ public class UIController : MonoBehaviour, IPointerDownHandler
 		}
 		// After 0.2 s this panel starts taking raycasts and OpenADS runs once. Taps before that
 		// don't reach OnPointerDown.
-		if(b)
+		if(isWaiting)
 		{
-			if( i > 0.2f )
+			if( waitTime > 0.2f )
 			{
 				GetComponent<Image>().raycastTarget = true;
-				b = false;
+				isWaiting = false;
 				GameManager.OpenADS();
 			}
 			else
 			{
-				i += Time.deltaTime;
+				waitTime += Time.deltaTime;
 			}
 		} 
 		if(Input.GetKeyDown(KeyCode.Escape))
