@@ -23,16 +23,16 @@ public class AwardMemoryPool : MonoBehaviour
   }
 
   /// <summary>
-  /// Returns false with way null when empty. Otherwise it hands out the oldest coin and unparents
+  /// Returns false with award null when empty. Otherwise it hands out the oldest coin and unparents
   /// it.
   /// </summary>
-  public bool OutMemoryPool(out Award way)
+  public bool OutMemoryPool(out Award award)
   {
     bool isRight = false;
-    way = null;
+    award = null;
     if (memoryPoolList.Count != 0)
     {
-      way = memoryPoolList[0];
+      award = memoryPoolList[0];
       memoryPoolList[0].transform.parent = null;
       memoryPoolList.RemoveAt(0);
       isRight = true;
