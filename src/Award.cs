@@ -89,15 +89,15 @@ public class Award : MonoBehaviour
   IEnumerator IEDestroy()
   {
     GetComponent<CapsuleCollider>().enabled = false;
-    float index = 5;
+    float riseSpeed = 5;
     while (true)
     {
-      transform.position += Vector3.up * Time.deltaTime * index;
-      // index drops 0.2 per frame, so the rise slows and reverses after 25 frames. Shrinking
-      // starts only once index is negative.
-      index -= 0.2f;
+      transform.position += Vector3.up * Time.deltaTime * riseSpeed;
+      // riseSpeed drops 0.2 per frame, so the rise slows and reverses after 25 frames. Shrinking
+      // starts only once riseSpeed is negative.
+      riseSpeed -= 0.2f;
       transform.eulerAngles += Vector3.up * 10;
-      if (index < 0)
+      if (riseSpeed < 0)
       {
         transform.localScale -= Vector3.one * Time.deltaTime * 3;
       }

@@ -21,12 +21,12 @@ public class Score : MonoBehaviour
 
   IEnumerator IEDestroy()
   {
-    float index = 5;
+    float riseSpeed = 5;
     while (transform.localScale.x > 0)
     {
-      transform.position += Vector3.up * Time.deltaTime * index;
-      index -= 0.2f;
-      if (index < 0)
+      transform.position += Vector3.up * Time.deltaTime * riseSpeed;
+      riseSpeed -= 0.2f;
+      if (riseSpeed < 0)
       {
         transform.localScale -= Vector3.one * Time.deltaTime * 3;
       }
