@@ -121,10 +121,9 @@ public partial class GameController : MonoBehaviour
   void ChangeColor()
   {
     // Rerolls until the index differs from the current one, so the colour always changes.
-    // wayMaterial needs entries 0 to 4.
     while (true)
     {
-      int num = Random.Range(0, 5);
+      int num = Random.Range(0, ResManager.wayMaterial.Length);
       if (num != colorNum)
       {
         colorNum = num;
